@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty component that adds no data or behaviour.
+/// </summary>
+public class Identifiers : MonoBehaviour {
+}
