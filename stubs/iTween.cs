@@ -47,8 +47,8 @@ public class iTween : MonoBehaviour {
 			}
 		} else {
 			float eased = EaseType.easeInOutElastic.Equals(args["easetype"]) ? Elastic(t) : t;
-			to.x += (Get("x", from.x) - from.x) * eased;
-			to.y += (Get("y", from.y) - from.y) * eased;
+			to.x = Toward(from.x, Get("x", from.x), eased);
+			to.y = Toward(from.y, Get("y", from.y), eased);
 		}
 		transform.position = to;
 		if (t >= 1f) {
@@ -57,6 +57,9 @@ public class iTween : MonoBehaviour {
 				Engine.Send(gameObject, (string)args["oncomplete"], null, false);
 		}
 	}
+
+	/// <summary>Ends exactly on the target.</summary>
+	static float Toward(float start, float end, float eased) { return eased == 1f ? end : start + (end - start) * eased; }
 
 	static float Elastic(float t) {
 		if (t <= 0f || t >= 1f)
