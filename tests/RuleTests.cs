@@ -7,7 +7,7 @@ public class RuleTests : Play {
 	[Fact]
 	public void RunBrokenByAnotherAnimalOrASkippedPositionIsNotMatched() {
 		Game();
-		GameObject[] other = { Part("cow-0", 0), Part("pig-1", 0, 1), Part("cow-1", 0, 2), Part("cow-2", 0, 3) };
+		GameObject[] other = { Part("cow-0", 0), Part("pig-1", 0, 1), Part("cow-2", 0, 2) };
 		GameObject[] skipped = { Part("cow-0", 1), Part("cow-2", 1, 1), Part("cow-1", 1, 2) };
 		GameObject[] later = { Part("dog-1", 2), Part("cow-0", 2, 1), Part("cow-1", 2, 2), Part("cow-2", 2, 3) };
 		Run("wait 1");

@@ -58,7 +58,6 @@ namespace UnityEngine {
 		public void SetFloat(string name, float value) { floats[name] = value; }
 		public bool HasProperty(string name) { return colors.ContainsKey(name) || floats.ContainsKey(name); }
 		public Color GetColor(string name) { return colors[name]; }
-		public float GetFloat(string name) { return floats[name]; }
 	}
 
 	public class Collision {
