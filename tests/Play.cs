@@ -15,6 +15,7 @@ public abstract class Play : IDisposable {
 	protected Play() {
 		PlayerPrefs.path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".prefs");
 		UnityEngine.Random.seed = 7;
+		// A game over that an earlier test left stays until a part starts, as after a restart in the game.
 		MoveObj.gameOverSide = -1;
 		Console.SetOut(output);
 		Host.Setup();
