@@ -112,6 +112,7 @@ public class MoveObj : MonoBehaviour {
 					ScoreKeeper.maxScore = ScoreKeeper.score;
 				}
 				if(GetComponent<PartI>().identifier == "bomb"){
+					fixCameraPosition();
 					iTween.ShakePosition(Camera.main.gameObject, iTween.Hash("x", 0.2f , "y", 0.2f, "oncomplete", "fixCameraPosition"));
 					Destroy(Instantiate(bombEffect as GameObject, transform.position, Quaternion.identity), 1f);
 					
@@ -207,7 +208,8 @@ public class MoveObj : MonoBehaviour {
 	}
 	
 	void fixCameraPosition() {
-		// Camera home position, restored when the bomb shake completes.
+		// Camera home position, restored before each bomb shake: the "oncomplete" message goes to the
+		// camera, which lacks this method, and this part is gone by then.
 		Camera.main.transform.position = new Vector3(0,8.123261f,-24f);
 	}
 	

@@ -81,6 +81,14 @@ public class GameTests : Play {
 		Assert.Equal(1, ScoreKeeper.score);
 		Assert.NotEqual(new Vector3(0, 8.123261f, -24).ToString(), Camera.main.transform.position.ToString());
 		Assert.Contains(GameObject.FindObjectsOfType<Renderer>(), r => r.name == "bombEffect(Clone)");
+		// Two shakes that overlap still leave the camera at home.
+		Part("cow-0", 1);
+		Part("bomb", 1, 1);
+		Run("wait 0.3");
+		Part("cow-0", 4);
+		Part("bomb", 4, 1);
+		Run("wait 3");
+		Assert.Equal(new Vector3(0, 8.123261f, -24).ToString(), Camera.main.transform.position.ToString());
 	}
 
 	[Fact]
