@@ -69,7 +69,7 @@ public class BonusScript : MonoBehaviour {
 		// Unknown names and already-lit markers are ignored, so each marker lowers totalPending
 		// only once.
 		if(nameToBonus.ContainsKey(name) && !(bonusToDone[name])) {
-			achivementsound.audio.Play();
+			achivementsound.Play();
 			totalPending--;
 			nameToBonus[name].renderer.material.color = new Color(1,1,1,1f);
 			bonusToDone[name] = true;

@@ -127,7 +127,7 @@ public class LevelInitializer : MonoBehaviour {
 			Vector3 randomPos = sides[side].transform.position;
 			randomPos.y += hight;
 			randomPos.z = 0;
-			GameObject instance = parts[Random.Range(0, parts.Length)] as GameObject;
+			GameObject instance = parts[Random.Range(0, parts.Length)];
 			GameObject newpart = (GameObject)Instantiate(instance, randomPos, Quaternion.identity);
 			newpart.GetComponent<MoveObj>().mySide = side;
 			side++;

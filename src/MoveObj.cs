@@ -114,12 +114,12 @@ public class MoveObj : MonoBehaviour {
 				if(GetComponent<PartI>().identifier == "bomb"){
 					fixCameraPosition();
 					iTween.ShakePosition(Camera.main.gameObject, iTween.Hash("x", 0.2f , "y", 0.2f, "oncomplete", "fixCameraPosition"));
-					Destroy(Instantiate(bombEffect as GameObject, transform.position, Quaternion.identity), 1f);
+					Destroy(Instantiate(bombEffect, transform.position, Quaternion.identity), 1f);
 					
 				} else {
-					Destroy(Instantiate(poofEffect as GameObject, transform.position, Quaternion.identity), 1f);
+					Destroy(Instantiate(poofEffect, transform.position, Quaternion.identity), 1f);
 				}
-				Destroy(Instantiate(scoreShow as GameObject, transform.position, Quaternion.identity), 1f);
+				Destroy(Instantiate(scoreShow, transform.position, Quaternion.identity), 1f);
 				// Lights the bonus marker named identifier + "-bonus" if one is pending.
 				bonusS.UnlockBonus(GetComponent<PartI>().identifier + "-bonus");
 				Destroy(gameObject);
@@ -145,7 +145,7 @@ public class MoveObj : MonoBehaviour {
 			// Over 11 parts, shake builds by 0.1 per second per extra part: 14 parts add 0.3/s and
 			// reach maxHitShake 2 in about 6.7 s. Dropping to 11 or fewer resets it.
 			if(membersList.Count > 11) {
-				hitShaking += ((float)membersList.Count-11)*0.1f*Time.deltaTime;
+				hitShaking += (membersList.Count-11)*0.1f*Time.deltaTime;
 				if(hitShaking > maxHitShake) {
 					gameOverSide = mySide;
 				}
@@ -170,7 +170,6 @@ public class MoveObj : MonoBehaviour {
 			int posCalculator = -1;
 			string prePId = GetComponent<PartI>().identifier;
 			
-			List<GameObject> remember = new List<GameObject>();
 			// A run starts when this lowest part has position 0.
 			if(posCalculator==GetComponent<PartI>().position - 1)
 				posCalculator = 0;
@@ -198,8 +197,8 @@ public class MoveObj : MonoBehaviour {
 					}
 					posCalculator = -1;
 				}
-				if(nextOne.transform.childCount == 1)
-					nextOne = nextOne.transform.GetChild(0);
+				if(nextOne.childCount == 1)
+					nextOne = nextOne.GetChild(0);
 				else
 					break;
 				
@@ -331,7 +330,7 @@ public class MoveObj : MonoBehaviour {
 				while(colComp.childCount == 1) {
 					colComp = colComp.GetChild(0);
 				}
-				transform.position = new Vector3(transform.position.x, colComp.transform.position.y + colComp.renderer.bounds.size.y, transform.position.z);
+				transform.position = new Vector3(transform.position.x, colComp.position.y + colComp.renderer.bounds.size.y, transform.position.z);
 				transform.parent = colComp;
 				rigidbody.isKinematic = true;
 				audio.Play();
@@ -340,7 +339,7 @@ public class MoveObj : MonoBehaviour {
 				while(colComp.childCount == 1) {
 					colComp = colComp.GetChild(0);
 				}
-				transform.position = new Vector3(transform.position.x, colComp.transform.position.y + colComp.renderer.bounds.size.y, transform.position.z);
+				transform.position = new Vector3(transform.position.x, colComp.position.y + colComp.renderer.bounds.size.y, transform.position.z);
 				transform.parent = colComp;
 				rigidbody.isKinematic = true;
 				audio.Play();
