@@ -69,7 +69,7 @@ public class LevelInitializer : MonoBehaviour {
 				randomPos.y += 22f;
 				randomPos.z = 0;
 				
-				GameObject instance;
+				GameObject prefab;
 				if(pieceCount == 0) {
 					// The next favoured spawn comes after 4 to 10 more pieces.
 					pieceCount = Random.Range(4, 11);
@@ -88,7 +88,7 @@ public class LevelInitializer : MonoBehaviour {
 					}
 					// If every type is already present, any type may spawn.
 					if(noCount == 0) {
-						instance = parts[Random.Range(0, parts.Length)];
+						prefab = parts[Random.Range(0, parts.Length)];
 					} else {
 						GameObject[] notExisted = new GameObject[noCount];
 						int inde = 0;
@@ -98,12 +98,12 @@ public class LevelInitializer : MonoBehaviour {
 								inde++;
 							}
 						}
-						instance = notExisted[Random.Range(0, noCount)];
+						prefab = notExisted[Random.Range(0, noCount)];
 					}
 				} else {
-					instance = parts[Random.Range(0, parts.Length)];
+					prefab = parts[Random.Range(0, parts.Length)];
 				}
-				GameObject newpart = (GameObject)Instantiate(instance, randomPos, Quaternion.identity);
+				GameObject newpart = (GameObject)Instantiate(prefab, randomPos, Quaternion.identity);
 				newpart.GetComponent<MoveObj>().mySide = randomSide;
 				currentTime = 0;
 				// The next gap is random between 0.5 s and the level's maximum.
@@ -124,11 +124,11 @@ public class LevelInitializer : MonoBehaviour {
 				side = 0;
 				hight+=2f;
 			}
-			Vector3 randomPos = sides[side].transform.position;
-			randomPos.y += hight;
-			randomPos.z = 0;
-			GameObject instance = parts[Random.Range(0, parts.Length)];
-			GameObject newpart = (GameObject)Instantiate(instance, randomPos, Quaternion.identity);
+			Vector3 startPos = sides[side].transform.position;
+			startPos.y += hight;
+			startPos.z = 0;
+			GameObject prefab = parts[Random.Range(0, parts.Length)];
+			GameObject newpart = (GameObject)Instantiate(prefab, startPos, Quaternion.identity);
 			newpart.GetComponent<MoveObj>().mySide = side;
 			side++;
 		}

@@ -179,20 +179,20 @@ public class MoveObj : MonoBehaviour {
 			Transform nextOne = this.transform.GetChild(0);
 			while(true) {
 				prevAnimals.Add(nextOne.gameObject);
-				PartI preI = nextOne.GetComponent<PartI>();
+				PartI nextI = nextOne.GetComponent<PartI>();
 				// A different animal or a skipped position breaks the run; the part can still
 				// start a new run if it is position 0.
-				if(preI.identifier != prePId || posCalculator != preI.position-1){
+				if(nextI.identifier != prePId || posCalculator != nextI.position-1){
 					posCalculator = -1;
 				}
-				prePId = preI.identifier;
-				if(posCalculator == preI.position-1) {
+				prePId = nextI.identifier;
+				if(posCalculator == nextI.position-1) {
 					posCalculator++;
 				}
 				// Example with totalParts 3 and positions 0,1,2 stacked upward: posCalculator goes
 				// 0,1,2, and the last three collected parts are matched.
-				if(posCalculator == preI.totalParts-1) {
-					for(int i=0;i<preI.totalParts;i++) {
+				if(posCalculator == nextI.totalParts-1) {
+					for(int i=0;i<nextI.totalParts;i++) {
 						prevAnimals[prevAnimals.Count-i-1].SendMessage("MatchedAndDestroy");
 					}
 					posCalculator = -1;
